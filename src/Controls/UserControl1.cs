@@ -163,6 +163,7 @@ namespace BelneVel.CheckingPosCorrection.Controls
 																		  this.groupBoxPosCorr});
 			this.Name = "UserControl1";
 			this.Size = new System.Drawing.Size(188, 72);
+			this.Validating += new System.ComponentModel.CancelEventHandler(this.UserControl1_Validating);
 			this.groupBoxPosCorr.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}

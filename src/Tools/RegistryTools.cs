@@ -35,7 +35,7 @@ using Microsoft.Win32;
 			}
 		}
 		/// <summary>
-		/// A missing key or value gives "", and the method still returns true.
+		/// A missing key or value gives "" and returns false.
 		/// </summary>
 		public static bool RegistryKeyValue(HKEY Key, string SubKey, string Name, out string KeyValue)
 		{
@@ -44,7 +44,7 @@ using Microsoft.Win32;
 			try 
 			{
 				KeyValue = obj == null ? "" : obj;
-				return KeyValue!=null;
+				return obj!=null;
 			}
 			catch(Exception) 
 			{
