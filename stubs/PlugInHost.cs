@@ -81,9 +81,10 @@ namespace BelneVel.PlugIn
 			Label label = new Label { Width = 90, TextAlign = ContentAlignment.MiddleLeft };
 			key.Changed += delegate
 			{
-				if (label.Text == key.Text + " " + key.Value) return;
-				label.Text = key.Text + " " + key.Value;
-				HostModel.Print("ParamKey " + index + ": " + label.Text);
+				string text = key.Text + " " + key.Value;
+				if (label.Text == text) return;
+				label.Text = text;
+				HostModel.Print("ParamKey " + index + ": " + text);
 			};
 			Button minus = Key("-", delegate { PressParamKey(index, false); }), plus = Key("+", delegate { PressParamKey(index, true); });
 			minus.Width = plus.Width = 45;
