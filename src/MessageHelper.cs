@@ -114,7 +114,7 @@ namespace BelneVel.CheckingPosCorrection
 			catch (Exception ex)
 			{
 				if (TraceSwitches.CartDistTrace.TraceError) 
-					System.Diagnostics.Trace.WriteLine("LogMessage: " + id.ToString() + " Params: " + parameter + "; MSG: " + ex.Message, "CheckingPosCorrection -> ERROR in WriteLog");
+					System.Diagnostics.Trace.WriteLine("LogMessage: " + id.ToString() + " Params: " + string.Join(", ", parameter) + "; MSG: " + ex.Message, "CheckingPosCorrection -> ERROR in WriteLog");
 			}
 		}
 	}

@@ -201,6 +201,9 @@ namespace BelneVel.CheckingPosCorrection.Tests
 			Raise(box, "OnValidating", new CancelEventArgs());
 			Assert.Equal("1.0", box.Text);
 			Assert.Equal(3, host.Model.Messages.Added.Count);
+			box.Text = ".";
+			Raise(box, "OnValidating", new CancelEventArgs());
+			Assert.Equal("1.0", box.Text);
 
 			cartesian.Max = 0.5;
 			CancelEventArgs leaving = new CancelEventArgs();

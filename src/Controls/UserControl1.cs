@@ -309,7 +309,7 @@ namespace BelneVel.CheckingPosCorrection.Controls
 					this.textBoxLimit.Text = this.DoubleToString(minValue);
 					MessageHelper.SendInfo(Messages.OutOfLimit);
 				}
-				RaiseValueChanged();
+				else RaiseValueChanged();
 			}
 			catch (Exception)
 			{
@@ -318,9 +318,9 @@ namespace BelneVel.CheckingPosCorrection.Controls
 
 		private void textBoxLimit_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// An empty box falls back to Min. Otherwise the text is normalised to one decimal, for
-			// example "5" becomes "5.0".
-			if(this.textBoxLimit.Text.Trim().Length==0) 
+			// An empty box, or one holding only ".", falls back to Min. Otherwise the text is normalised
+			// to one decimal, for example "5" becomes "5.0".
+			if(this.textBoxLimit.Text.Trim().Trim('.').Length==0) 
 			{
 				this.textBoxLimit.Text = this.DoubleToString(minValue);
 				MessageHelper.SendInfo(Messages.OutOfLimit);

@@ -59,7 +59,7 @@ using Microsoft.Win32;
 		/// </summary>
 		private static object ReadRegisty(HKEY Key, string SubKey, string Name)
 		{
-			RegistryKey oRegistryKey;
+			RegistryKey oRegistryKey = null;
 			object oreturn;
 
 			try
@@ -98,6 +98,10 @@ using Microsoft.Win32;
 			{
 				oreturn = null;
 			}
+			finally
+			{
+				if(oRegistryKey!=null) oRegistryKey.Close();
+			}
 			return oreturn;
 		}
 
@@ -108,7 +112,7 @@ using Microsoft.Win32;
 		public static bool WriteRegistry(HKEY Key, string SubKey, string Name, object NewValue)
 		{
 
-			RegistryKey oRegistryKey;
+			RegistryKey oRegistryKey = null;
 
 			try
 			{
@@ -145,6 +149,10 @@ using Microsoft.Win32;
 			catch(Exception) 
 			{
 				return false;
+			}
+			finally
+			{
+				if(oRegistryKey!=null) oRegistryKey.Close();
 			}
 		}
 
