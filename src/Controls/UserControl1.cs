@@ -196,7 +196,7 @@ namespace BelneVel.CheckingPosCorrection.Controls
 		/// example 12.36 becomes "12.4", and the text matches what StringToDouble reads back.
 		/// </summary>
 		private string DoubleToString(double Value) {
-			return ((double)Value).ToString("0.0", System.Globalization.NumberFormatInfo.InvariantInfo);
+			return Value.ToString("0.0", System.Globalization.NumberFormatInfo.InvariantInfo);
 		}
 		/// <summary>
 		/// Throws FormatException on empty or non-numeric text. The point is the only decimal
@@ -258,7 +258,7 @@ namespace BelneVel.CheckingPosCorrection.Controls
 			set {
 				imageIndex = value;
 				// The index must lie within imageList1, and the icon changes at once.
-				this.pictureBox1.Image = (Image)imageList1.Images[imageIndex];
+				this.pictureBox1.Image = imageList1.Images[imageIndex];
 			}
 		}
 
