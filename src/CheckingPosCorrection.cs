@@ -245,7 +245,7 @@ namespace BelneVel.CheckingPosCorrection
 
                     // Only flagged axes are written. EXTAX_TOL is 1-based, so index i goes to
                     // EXTAX_TOL[i + 1].
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 0; i < CorrectionValues.ArrayExtAxFlag.Length; i++)
                     {
                         if (CorrectionValues.ArrayExtAxFlag[i])
                         {

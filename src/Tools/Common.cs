@@ -104,12 +104,12 @@ using BelneVel.KRCModel.Units;
 		/// </summary>
 		public int ShowIntValue(string VarName)
 		{
-			string dblString="";
+			string intString="";
 			try
 			{
-				dblString = KRL.Variables[VarName].ADSValue.ToString();
-				if(dblString.Length>0) {
-					return Convert.ToInt32(dblString);
+				intString = KRL.Variables[VarName].ADSValue.ToString();
+				if(intString.Length>0) {
+					return Convert.ToInt32(intString);
 				}
 				else 
 				{
@@ -121,12 +121,12 @@ using BelneVel.KRCModel.Units;
 				return 0;
 			}
 		}
-		static public string GetVar(string varValue) 
+		static public string GetVar(string VarName) 
 		{
 			string myValue;
 			try 
 			{
-				myValue = ((BelneVel.KRLDom.ADSElement)BelneVel.CheckingPosCorrection.KRL.Variables[varValue].ADSValue).ToADSString();
+				myValue = ((BelneVel.KRLDom.ADSElement)BelneVel.CheckingPosCorrection.KRL.Variables[VarName].ADSValue).ToADSString();
 			}
 			catch
 			{
